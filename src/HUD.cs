@@ -119,6 +119,7 @@ public class HUD : MonoBehaviour
         hudStatic2.GetComponent<Image>().DOFade(hudStatic2Fade, 0.5f);
         hudStatic3.GetComponent<Image>().DOFade(hudStatic3Fade, 0.5f);
         hudDynamic.GetComponent<Image>().DOFade(1f, 0.5f);
+        hudText.GetComponent<Text>().DOFade(1f, 0.5f);
 
         // Timeline: 1.5 s wait, a 3 s move into the slot, tally text at 3 s, then fade-out 9 s
         // after the move starts and an end callback 2 s later.
@@ -194,6 +195,7 @@ public class HUD : MonoBehaviour
         hudStatic3.GetComponent<Image>().DOFade(0, 2);
 
         hudDynamic.GetComponent<Image>().DOFade(0, 2);
+        hudText.GetComponent<Text>().DOFade(0, 2);
 
     }
 

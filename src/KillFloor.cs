@@ -7,6 +7,9 @@ public class KillFloor : MonoBehaviour
     public enum Type { KillOnTouch, KillWhenLand };
     public Type type = Type.KillOnTouch;
 
+    //Whether the player stood in the volume at the last check, so a landing kills once
+    private bool landed;
+
 	// Use this for initialization
 	void Start ()
     {
@@ -31,7 +34,8 @@ public class KillFloor : MonoBehaviour
             }
             else if(type == Type.KillWhenLand)
             {
-                
+                // A new pass through the volume; OnTriggerStay kills once the player lands in it
+                landed = false;
             }
         }
 
@@ -39,6 +43,20 @@ public class KillFloor : MonoBehaviour
         if (!other.CompareTag("Player") && other.GetComponent<Rigidbody>())
         {
             Destroy(other.gameObject);
+        }
+    }
+
+    //KillWhenLand respawns the player once they are grounded inside the volume, not while passing through it in the air
+    private void OnTriggerStay(Collider other)
+    {
+        if (other.CompareTag("Player") && type == Type.KillWhenLand)
+        {
+            bool grounded = other.GetComponent<FPSPlatformerController>().grounded;
+            if (grounded && !landed)
+            {
+                GameObject.FindGameObjectWithTag("LevelScripts").GetComponent<Spawning>().Respawn();
+            }
+            landed = grounded;
         }
     }
 

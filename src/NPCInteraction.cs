@@ -278,7 +278,7 @@ public class NPCInteraction : MonoBehaviour
             currentlyDisplayingText++;
 
             // If finished, reset
-            if (currentlyDisplayingText >= goatText.Length - 1)
+            if (currentlyDisplayingText >= goatText.Length)
             {
                 currentlyDisplayingText = 0;
                 HasStartedTalking = false;

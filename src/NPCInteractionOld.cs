@@ -213,7 +213,7 @@ public class NPCInteractionOld : MonoBehaviour
             currentlyDisplayingText++;
 
             // If finished, reset
-            if (currentlyDisplayingText >= goatText.Length - 1)
+            if (currentlyDisplayingText >= goatText.Length)
             {
                 currentlyDisplayingText = 0;
                 HasStartedTalking = false;

@@ -34,6 +34,12 @@ public class WallJump : MonoBehaviour {
             wallJumpCounter = 0;
         }
 
+        //Wall jumping when jump is pressed in the air, up to maxWallJumps times before landing
+        if (Input.GetButtonDown("Jump") && !controller.grounded && wallJumpCounter < maxWallJumps)
+        {
+            AttemptWallJump();
+        }
+
     }
 
     //Once a wall has been determined checked, here is where the wall jump is determined and impulse created

@@ -1,0 +1,34 @@
+// Shared test helper: loads one of the example's scenes on a fresh engine and drives it with the example's commands.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+static class Game
+{
+    public static StringWriter Output;
+
+    // Loads a scene as the program does; the saved progress starts empty unless keepSave is set.
+    public static void Load(string scene, bool keepSave = false)
+    {
+        Scenes.Register();
+        Engine.Reset();
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "platformer-tests-prefs.txt");
+        if (!keepSave) PlayerPrefs.DeleteAll();
+        Console.SetOut(Output = new StringWriter());
+        SceneManager.LoadScene(scene);
+        Engine.Step(2);
+    }
+
+    // Runs the example's typed commands ("hold Vertical", "wait 2", "click Button Start", ...).
+    public static void Do(params string[] commands)
+    {
+        foreach (string c in commands) Program.Run(c);
+    }
+
+    public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    public static Collectables Save => Get<Collectables>("GlobalData");
+    public static string Scene => SceneManager.GetActiveScene().name;
+}
