@@ -335,7 +335,7 @@ namespace UnityEngine
             pendingScene = null;
             foreach (var g in objects.Where(g => g.transform.parent == null && !g.kept).ToList()) Kill(g);
             activeScene = Scenes.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase));
-            Console.WriteLine("scene loaded: " + name);
+            Console.WriteLine("scene loaded: " + activeScene);
             Scenes[name]();
         }
 
