@@ -348,6 +348,7 @@ namespace UnityEngine
             doomed.Clear();
             Input.Clear();
             Time.timeScale = 1;
+            Time.time = Time.fixedTime = 0;
             QuitRequested = false;
         }
     }

@@ -97,12 +97,33 @@ namespace UnityEngine
             return false;
         }
 
-        internal static bool Resolve(Transform body, ref Vector3 v)
+        static List<Collider> Solids(Transform body)
         {
-            bool up = false;
             var solids = new List<Collider>();
             foreach (Collider s in Engine.Active<Collider>())
                 if (!s.isTrigger && s.GetComponent<Rigidbody>() == null && !Within(s.transform, body)) solids.Add(s);
+            return solids;
+        }
+
+        // The solids the body already touches, as contacts are found at the start of a step.
+        static List<Collider> Touching(Transform body)
+        {
+            var touching = new List<Collider>();
+            foreach (Collider s in Solids(body))
+                foreach (Collider me in body.GetComponents<Collider>())
+                {
+                    Overlap(me, s, out _, out Vector3 o);
+                    if (!me.isTrigger && o.x > -0.01f && o.y > -0.01f && o.z > -0.01f) touching.Add(s);
+                }
+            return touching;
+        }
+
+        // Pushes the body out of solids; the velocity into a face is zeroed where the contact was there
+        // at the start of the step, so a body keeps its speed for the step in which it hits.
+        internal static bool Resolve(Transform body, ref Vector3 v, List<Collider> touching = null)
+        {
+            bool up = false;
+            var solids = Solids(body);
             for (int it = 0, moved = 1; it < 4 && moved > 0; it++)
             {
                 moved = 0;
@@ -115,7 +136,7 @@ namespace UnityEngine
                         int i = o.x < o.y ? (o.x < o.z ? 0 : 2) : (o.y < o.z ? 1 : 2);
                         float sign = A(d, i) < 0 ? -1 : 1;
                         body.position += Set(Vector3.zero, i, sign * A(o, i));
-                        if (A(v, i) * sign < 0) v = Set(v, i, 0);
+                        if (A(v, i) * sign < 0 && (touching == null || touching.Contains(s))) v = Set(v, i, 0);
                         up |= i == 1 && sign > 0;
                         moved++;
                     }
@@ -128,12 +149,13 @@ namespace UnityEngine
         {
             foreach (Rigidbody rb in new List<Rigidbody>(Engine.Active<Rigidbody>()))
             {
+                var touching = Touching(rb.transform);
                 rb.velocity += rb.pending;
                 rb.pending = Vector3.zero;
                 if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f, 0) * dt;
                 rb.transform.position += rb.velocity * dt;
                 Vector3 v = rb.velocity;
-                Resolve(rb.transform, ref v);
+                Resolve(rb.transform, ref v, touching);
                 rb.velocity = v;
             }
             var all = new List<Collider>(Engine.Active<Collider>());
