@@ -15,7 +15,7 @@ static class Game
     {
         Scenes.Register();
         Engine.Reset();
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "platformer-tests-prefs.txt");
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "platformer-tests-prefs-" + Environment.ProcessId + ".txt");
         if (!keepSave) PlayerPrefs.DeleteAll();
         Console.SetOut(Output = new StringWriter());
         SceneManager.LoadScene(scene);
