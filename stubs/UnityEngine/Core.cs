@@ -42,7 +42,6 @@ namespace UnityEngine
         public Transform transform;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
