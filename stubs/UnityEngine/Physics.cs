@@ -45,7 +45,7 @@ namespace UnityEngine
         {
             transform.position += motion;
             Vector3 v = Vector3.zero;
-            isGrounded = Physics.Resolve(transform, ref v);
+            isGrounded = Physics.Resolve(transform, Physics.Solids(transform), ref v);
         }
     }
 
@@ -97,7 +97,7 @@ namespace UnityEngine
             return false;
         }
 
-        static List<Collider> Solids(Transform body)
+        internal static List<Collider> Solids(Transform body)
         {
             var solids = new List<Collider>();
             foreach (Collider s in Engine.Active<Collider>())
@@ -106,10 +106,10 @@ namespace UnityEngine
         }
 
         // The solids the body already touches, as contacts are found at the start of a step.
-        static List<Collider> Touching(Transform body)
+        static List<Collider> Touching(Transform body, List<Collider> solids)
         {
             var touching = new List<Collider>();
-            foreach (Collider s in Solids(body))
+            foreach (Collider s in solids)
                 foreach (Collider me in body.GetComponents<Collider>())
                 {
                     Overlap(me, s, out _, out Vector3 o);
@@ -120,10 +120,9 @@ namespace UnityEngine
 
         // Pushes the body out of solids; the velocity into a face is zeroed where the contact was there
         // at the start of the step, so a body keeps its speed for the step in which it hits.
-        internal static bool Resolve(Transform body, ref Vector3 v, List<Collider> touching = null)
+        internal static bool Resolve(Transform body, List<Collider> solids, ref Vector3 v, List<Collider> touching = null)
         {
             bool up = false;
-            var solids = Solids(body);
             for (int it = 0, moved = 1; it < 4 && moved > 0; it++)
             {
                 moved = 0;
@@ -149,13 +148,14 @@ namespace UnityEngine
         {
             foreach (Rigidbody rb in new List<Rigidbody>(Engine.Active<Rigidbody>()))
             {
-                var touching = Touching(rb.transform);
+                var solids = Solids(rb.transform);
+                var touching = Touching(rb.transform, solids);
                 rb.velocity += rb.pending;
                 rb.pending = Vector3.zero;
                 if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f, 0) * dt;
                 rb.transform.position += rb.velocity * dt;
                 Vector3 v = rb.velocity;
-                Resolve(rb.transform, ref v, touching);
+                Resolve(rb.transform, solids, ref v, touching);
                 rb.velocity = v;
             }
             var all = new List<Collider>(Engine.Active<Collider>());
