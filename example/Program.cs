@@ -99,6 +99,7 @@ public static class Program
         Vector2 a => $"({F(a.x)}, {F(a.y)})",
         Quaternion q => Fmt(q.eulerAngles),
         Color c => $"RGBA({F(c.r)}, {F(c.g)}, {F(c.b)}, {F(c.a)})",
+        Material m => $"{m.name} (color {Fmt(m.color)}, scale {Fmt(m.mainTextureScale)}, offset {Fmt(m.GetTextureOffset("_MainTex"))})",
         Object o => o ? o.name : "null",
         IEnumerable e => "[" + string.Join(", ", e.Cast<object>().Select(Fmt)) + "]",
         _ => v.ToString()

@@ -197,7 +197,7 @@ public static class Scenes
     {
         var g = Go(name, V(x, 0, z));
         g.AddComponent<AudioSource>();
-        var s = Mesh(Go("Sprite", V(0, 1.5f, 0), g));
+        var s = Mesh(Go(name + " Sprite", V(0, 1.5f, 0), g));
         s.AddComponent<AnimateTiledTexture>().loop = true;
         var n = Fill(g.AddComponent<T>(), "mySprite", s, "AlertText", Go("AlertText", V(0, 3.5f, 0), g).AddComponent<TextMesh>());
         if (lines.Length > 0) typeof(T).GetField("goatText").SetValue(n, lines);
@@ -237,7 +237,7 @@ public static class Scenes
         hud.hudStatic2 = Img("HudSlot2", c, Color.white, 0, 450);
         hud.hudStatic3 = Img("HudSlot3", c, Color.white, 200, 450);
         hud.hudDynamic = Img("HudMarker", c, Color.white);
-        hud.hudText = Txt("HudTally", c, "0/6", null, 350, 450);
+        hud.hudText = Txt("HudTally", c, "", null, 350, 450);
         Txt("NPCText", c, "", "NPCText", 0, -400);
         Txt("TutorialText", c, "", "TutorialText", 0, 300);
         sp.Screen = Img("FadeWhite", c, Color.white);
@@ -278,20 +278,26 @@ public static class Scenes
         Box("KillFloorLand", V(-10, -5, 49), V(10, 2, 38), true).AddComponent<KillFloor>().type = KillFloor.Type.KillWhenLand;
         Mesh(Box("LooseBox", V(-8, 3, 4), V(1, 1, 1))).AddComponent<Rigidbody>();
 
+        // Tutorial zones that follow one another are 1.5 apart, so the old zone's End never blanks the new hint.
         Zone("TutorialWalk", -2, 3, ls, "TutorialWalkStart", "TutorialWalkEnd");
-        Zone("MusicStart", 1, 2, null, "PlayTownSong");
-        Zone("TutorialSprint", 3, 7, ls, "TutorialSprintStart", "TutorialSprintEnd");
+        Zone("TutorialSprint", 4.5f, 7, ls, "TutorialSprintStart", "TutorialSprintEnd");
         Trig("Stage " + level, 7, 8).AddComponent<SendAnalytics>();
         Trig("Checkpoint", 8, 9).AddComponent<Checkpoint>().MyRespawnPoint = Go("CheckpointSpawn", V(0, 2, 8.5f));
         Zone("TutorialCrouch", 9, 12, ls, "TutorialCrouchStart", "TutorialCrouchEnd");
-        Zone("TutorialJump", 16, 19, ls, "TutorialJumpStart", "TutorialJumpEnd");
-        Zone("TutorialCrouchJump", 19, 22, ls, "TutorialCrouchJumpStart", "TutorialCrouchJumpEnd");
-        Zone("TutorialClimb", 22, 25, ls, "TutorialClimbStart", "TutorialClimbEnd");
+        Zone("TutorialJump", 16, 18, ls, "TutorialJumpStart", "TutorialJumpEnd");
+        Zone("TutorialCrouchJump", 19.5f, 21, ls, "TutorialCrouchJumpStart", "TutorialCrouchJumpEnd");
+        Zone("TutorialClimb", 22.5f, 25, ls, "TutorialClimbStart", "TutorialClimbEnd");
+        Trig("LedgeDustZone", 23, 25).AddComponent<DustEnabler>();
         Zone("TutorialHighJump", 28, 33, ls, "TutorialHighJumpStart", "TutorialHighJumpEnd");
-        Zone("MusicLoop", 37, 38, null, "CanPlayTownLoop");
         Mesh(Box("Collectable", V(0, 1, 39), V(1, 1, 1), true)).AddComponent<Collectable>();
         Trig("DustZone", 40, 45).AddComponent<DustEnabler>();
-        Zone("MusicFade", 58, 59, null, "FadeOutSong");
+        // The music zones call the Town's songs, so only Town has them.
+        if (level == "Town")
+        {
+            Zone("MusicStart", 1, 2, null, "PlayTownSong");
+            Zone("MusicLoop", 37, 38, null, "CanPlayTownLoop");
+            Zone("MusicFade", 58, 59, null, "FadeOutSong");
+        }
 
         float[] x = { 3, -3, 3 }, z = { 8, 19, 30 };
         for (int i = 0; i < 3; i++)
@@ -309,6 +315,7 @@ public static class Scenes
             "isACar", true, "EncounterFunctionObject", ls, "EncounterFunction", route);
 
         Mesh(Go("Billboard", V(-4, 2, 5))).AddComponent<CameraFacingBillboard>();
+        Mesh(Go("UprightBillboard", V(-4, 2, 10))).AddComponent<CameraFacingBillboard>().yIsZero = true;
         Mesh(Go("FlippedSign", V(-4, 2, 24))).AddComponent<FlipX>();
         Mesh(Box("RedCrate", V(-4, 0.5f, 47), V(1, 1, 1))).AddComponent<SimpleColor>().chosenColor = ChosenColor.Red;
         var grass = Mesh(Go("Grass", V(4, 0.01f, 45)));

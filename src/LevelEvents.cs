@@ -147,6 +147,7 @@ public class LevelEvents : MonoBehaviour {
 
     void LoadEnd3() {
         GameObject.FindGameObjectWithTag("GlobalData").GetComponent<Collectables>().gameBeaten = true;
+        GameObject.FindGameObjectWithTag("GlobalData").GetComponent<Collectables>().SaveAllData();
         SceneManager.LoadScene("level_end2_1");
     }
 

@@ -142,7 +142,7 @@ public class TitleScreen : MonoBehaviour {
 			Col.npcEncounter4 = false;
 			Col.npcEncounter5 = false;
 			Col.npcEncounter6 = false;
-			Col.ConversationsHad = -1;
+			Col.ConversationsHad = 0;
 			
 			// Also erases every saved PlayerPrefs entry, not only the in-memory flags.
 			PlayerPrefs.DeleteAll();

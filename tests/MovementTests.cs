@@ -91,7 +91,7 @@ public class MovementTests
         Assert.False(C.isCrouching);
     }
 
-    // Job 4 and rule: no grab in the open or with the ledge above reach; jump to hang, forward climbs on top
+    // Job 4 and rule: no grab in the open or with the ledge above reach; jump to hang (ledge dust in its zone), forward climbs on top
     [Fact]
     public void LedgeGrabHangAndClimb()
     {
@@ -112,6 +112,7 @@ public class MovementTests
         Assert.Equal(y, P.position.y, 3);
         Assert.Equal("AniClimb1", Sheet);
         Assert.True(Heard("grabSound") && Heard("climbSound"));
+        Assert.Contains("particles: LedgeDustParticles", Game.Output.ToString());
         Game.Do("hold Vertical", "wait 4");
         Assert.Equal(6.5f, P.position.y, 1);
         Assert.True(P.position.z > 25);
@@ -192,6 +193,20 @@ public class MovementTests
         Game.Do("hold Crouch", "wait 0.1");
         Assert.Equal("AniCrouch", Sheet);
         Assert.True(Heard("crouchSound"));
+    }
+
+    // Job 25 rule, issue 9: the pitch is clamped before it is applied, so looking up stops straight up, never turned over
+    [Fact]
+    public void PrototypeLookStopsStraightUp()
+    {
+        Game.Load("test");
+        Game.Do("hold Mouse Y");
+        for (int i = 0; i < 120; i++)
+        {
+            Game.Do("wait 0.017");
+            Assert.Equal(0, Cam.eulerAngles.z, 1);
+        }
+        Assert.Equal(270, Cam.eulerAngles.x, 1);
     }
 
     // Job 25: prototype rig in scene "test": smoothed mouse look, jump and land, walk forward

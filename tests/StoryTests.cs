@@ -100,7 +100,7 @@ public class StoryTests
         At(0, 5);
         Game.Do("press Interact", "wait 5");
         Assert.Equal(1, PlayerPrefs.GetInt("ConversationsHad"));
-        Assert.Equal("0/6", Game.Get<Text>("HudTally").text);
+        Assert.Equal("", Game.Get<Text>("HudTally").text);
     }
 
     // Job 18
@@ -171,6 +171,19 @@ public class StoryTests
         Assert.Equal("test_ending", Game.Scene);
     }
 
+    // Job 19 rule, issue 9: the true end through NPC_Rosey 1 is saved, so the next run's cover shows the second sprite
+    [Fact]
+    public void TrueEndThroughRoseyIsRememberedByTheNextRun()
+    {
+        Game.Load("level_end2");
+        At(0, 5);
+        Press(5);
+        Game.Do("wait 15");
+        Assert.Equal("cover", Game.Scene);
+        Game.Load("cover", keepSave: true);
+        Assert.NotNull(GameObject.Find("FarerSprite2"));
+    }
+
     // Job 19 rule: the end of game picks ending 1 when any one of the six flags is missing
     [Fact]
     public void EndOfGamePicksEnding1WhenAnyFlagIsMissing()
@@ -237,6 +250,16 @@ public class StoryTests
         Game.Get<PauseMenu>("LevelScripts").dontShowBubbles = true;
         Game.Do("press Pause", "press Pause");
         Assert.Equal(0, Game.Get<Image>("Convo3Pause").color.a);
+    }
+
+    // Job 21 rule, issue 9: Pause pressed on the controls panel resumes, and no label refresh is left running
+    [Fact]
+    public void PauseOnTheControlsPanelResumesWithoutErrors()
+    {
+        Game.Load("Level_Town");
+        Game.Do("press Pause", "click Button Controls", "press Pause", "wait 1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.DoesNotContain("error", Game.Output.ToString());
     }
 
     // Job 24, issue 4a
@@ -338,6 +361,19 @@ public class StoryTests
         Assert.Equal("", Label("Button Roofs"));
     }
 
+    // Job 36 rule, issue 9: after R the first character found counts 1/6, also in the next run
+    [Fact]
+    public void FirstFindAfterRCountsOne()
+    {
+        Game.Load("cover");
+        Game.Do("press R", "wait 0.1", "scene Level_Town", "wait 0.1");
+        At(0, 5);
+        Game.Do("press Interact", "wait 5");
+        Assert.Equal("1/6", Game.Get<Text>("HudTally").text);
+        Game.Load("cover", keepSave: true);
+        Assert.Equal(1, Game.Save.ConversationsHad);
+    }
+
     // Job 38
     [Fact]
     public void SceneFadesInOnStartAndOutBeforeLeaving()
@@ -352,5 +388,17 @@ public class StoryTests
         Game.Do("wait 0.2");
         Assert.Equal("cover", Game.Scene);
         Assert.True(Alpha("FadeBlack") > 0.85f);
+    }
+
+    // Job 38 rule, issue 8: leaving a level right after a first talk, the next level still fades in
+    [Fact]
+    public void NextLevelFadesInAfterLeavingRightAfterAFirstTalk()
+    {
+        Game.Load("Level_Town");
+        At(0, 5);
+        Game.Do("press Interact", "wait 0.5", "press Pause", "click Button Main Menu", "wait 3", "click Button Start", "wait 2");
+        Assert.Equal("Level_Town", Game.Scene);
+        Assert.Equal(0, Alpha("FadeBlack"));
+        Assert.Equal(0, Alpha("HudSlot1"));
     }
 }

@@ -133,6 +133,25 @@ public class WorldTests
         Assert.True(Pc.climbEnabled && Pc.crouchJumpEnabled);
     }
 
+    // Job 13 rule, issue 8: walking on from one tutorial zone into the next, the next zone's hint stays
+    [Fact]
+    public void WalkingIntoTheNextTutorialZoneKeepsItsHint()
+    {
+        Game.Load("Level_Town");
+        void WalkTo(float z, string hint)
+        {
+            Game.Do("hold Vertical");
+            while (P.position.z < z) Game.Do("wait 0.017");
+            Game.Do("release Vertical", "wait 0.5");
+            Assert.StartsWith(hint, Hint);
+        }
+        Put(0, 2, 2);
+        WalkTo(5.5f, "Tap [LEFT SHIFT]");
+        Put(0, 2, 17);
+        WalkTo(20.5f, "Crouch [C]");
+        WalkTo(23.5f, "Hold [LEFT CLICK]");
+    }
+
     // Rule: every tutorial's End method cancels its hint still waiting
     [Fact]
     public void LeavingAnyTutorialZoneEarlyCancelsItsHint()
@@ -219,7 +238,7 @@ public class WorldTests
         Assert.Contains("16.7 ms (60 fps)", GUI.labels);
     }
 
-    // Job 26
+    // Job 26: the full billboard faces the turned camera, the upright one stays upright facing it
     [Fact]
     public void BillboardFacesTheTurnedCamera()
     {
@@ -230,6 +249,12 @@ public class WorldTests
         Assert.True(cam.z < 0.9f);
         Assert.True(Vector3.Dot(b.forward, cam) < -0.99f);
         Assert.Equal(-1, b.localScale.x);
+        Game.Do("hold Mouse Y", "wait 0.5");
+        var u = Game.Get<Transform>("UprightBillboard");
+        var to = Camera.main.transform.position - u.position;
+        to.y = 0;
+        Assert.Equal(0, u.eulerAngles.x, 3);
+        Assert.True(Vector3.Dot(u.forward, to.normalized) > 0.99f);
     }
 
     // Jobs 27-31

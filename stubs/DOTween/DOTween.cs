@@ -118,8 +118,15 @@ namespace DG.Tweening
         void Update()
         {
             float dt = Time.deltaTime;
+            // Each tween steps on its own: one that throws is logged once and killed, the others go on.
             foreach (var t in tweens.ToArray())
-                if (!t.done && t.startFrame < Time.frameCount) t.Goto(t.elapsed + dt);
+                if (!t.done && t.startFrame < Time.frameCount)
+                    try { t.Goto(t.elapsed + dt); }
+                    catch (Exception e)
+                    {
+                        Debug.LogWarning("DOTween: a tween was killed after an error: " + e.Message);
+                        t.done = true;
+                    }
             tweens.RemoveAll(t => t.done);
         }
     }
