@@ -28,6 +28,13 @@ static class Game
         foreach (string c in commands) Program.Run(c);
     }
 
+    // Puts the player at (x, y, z), then runs the command (a short wait unless another is given).
+    public static void Put(float x, float y, float z, string then = "wait 0.1")
+    {
+        Get<Transform>("Player").position = new Vector3(x, y, z);
+        Do(then);
+    }
+
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
     public static Collectables Save => Get<Collectables>("GlobalData");
     public static string Scene => SceneManager.GetActiveScene().name;

@@ -10,12 +10,6 @@ public class MovementTests
     static string Sheet => P.GetComponentInChildren<MeshRenderer>().sharedMaterial.name;
     static bool Heard(string s) => Game.Output.ToString().Contains("sound: " + s);
 
-    static void Put(float x, float y, float z)
-    {
-        P.position = new Vector3(x, y, z);
-        Game.Do("wait 0.1");
-    }
-
     // Job 1: walk settles at the walk cap, sprint faster, strafe, friction stops, weak air control
     [Fact]
     public void WalkStrafeSprintFrictionAndAirControl()
@@ -50,11 +44,11 @@ public class MovementTests
         Assert.InRange(top, 4.4f, 4.7f);
         Assert.Equal(2, P.position.y, 2);
         Assert.True(C.grounded);
-        Put(0, 8, 0);
+        Game.Put(0, 8, 0);
         Game.Do("wait 0.2", "press Jump");
         Assert.True(R.velocity.y < 0);
         Game.Do("wait 2");
-        Put(0, 8, 0);
+        Game.Put(0, 8, 0);
         Game.Do("press Jump");
         Assert.Equal(7.07f, R.velocity.y, 2);
     }
@@ -73,7 +67,7 @@ public class MovementTests
         float z = P.position.z;
         Game.Do("wait 1");
         Assert.True(P.position.z - z > 0.5f);
-        Put(0, 2, 10);
+        Game.Put(0, 2, 10);
         Game.Do("hold Vertical", "wait 1.5", "release Vertical", "release Crouch", "wait 0.5");
         Assert.InRange(P.position.z, 12.5f, 15.5f);
         Assert.True(C.isCrouching);
@@ -101,7 +95,7 @@ public class MovementTests
         Game.Do("hold Climb", "press Jump", "wait 0.9");
         Assert.False(grab.ledgeGrabbed);
         Assert.True(R.velocity.y < 0);
-        Put(0, 2, 24.4f);
+        Game.Put(0, 2, 24.4f);
         Game.Do("hold Vertical", "wait 0.5", "release Vertical");
         Assert.False(grab.ledgeGrabbed);
         Assert.Equal(2, P.position.y, 2);
@@ -125,7 +119,7 @@ public class MovementTests
         Game.Load("Level_Town");
         for (int i = 0; i < 2; i++)
         {
-            Put(3.4f, 2, 19);
+            Game.Put(3.4f, 2, 19);
             Game.Do("press Jump", "wait 0.3", "press Jump");
             Assert.Equal(7.07f, R.velocity.y, 2);
             Assert.True(R.velocity.x < -3);
@@ -167,7 +161,7 @@ public class MovementTests
     public void SpriteSheetsStepsSoundsAndBob()
     {
         Game.Load("Level_Town");
-        Put(0, 2, 37);
+        Game.Put(0, 2, 37);
         Assert.Equal("AniIdle", Sheet);
         float bob = 0;
         Game.Do("hold Vertical");
@@ -187,7 +181,7 @@ public class MovementTests
         Assert.Equal("AniFall", Sheet);
         Game.Do("wait 1");
         Assert.Equal("AniIdle", Sheet);
-        Put(0, 3.67f, 37);
+        Game.Put(0, 3.67f, 37);
         Game.Do("wait 1");
         Assert.True(Heard("landSound"));
         Game.Do("hold Crouch", "wait 0.1");

@@ -10,11 +10,7 @@ public class StoryTests
     static float Alpha(string name) => Game.Get<Graphic>(name).color.a;
     static string Label(string name) => Game.Get<Text>(name + " Label").text;
 
-    static void At(float x, float z)
-    {
-        Player.position = new Vector3(x, 2, z);
-        Game.Do("wait 1");
-    }
+    static void At(float x, float z) => Game.Put(x, 2, z, "wait 1");
 
     static void Press(int times)
     {

@@ -13,12 +13,6 @@ public class WorldTests
     static int Count(string s) => Regex.Matches(Out, Regex.Escape(s)).Count;
     static int Respawns => Count("sound: Respawn");
 
-    static void Put(float x, float y, float z, string wait = "wait 0.1")
-    {
-        P.position = new Vector3(x, y, z);
-        Game.Do(wait);
-    }
-
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.1f, actual.ToString());
 
     // Job 8
@@ -41,9 +35,9 @@ public class WorldTests
     {
         Game.Load("Level_Town");
         Game.Get<Rigidbody>("Player").velocity = new Vector3(0, 0, 20);
-        Put(0, 11.9f, 44, "wait 2");
+        Game.Put(0, 11.9f, 44, "wait 2");
         Assert.Equal(0, Respawns);
-        Put(0, 12.3f, 44, "wait 2");
+        Game.Put(0, 12.3f, 44, "wait 2");
         Assert.Equal(1, Respawns);
     }
 
@@ -55,7 +49,7 @@ public class WorldTests
         Assert.NotNull(GameObject.Find("LooseBox"));
         Game.Do("wait 1");
         Assert.Null(GameObject.Find("LooseBox"));
-        Put(-10, 0, 10, "wait 0.5");
+        Game.Put(-10, 0, 10, "wait 0.5");
         Assert.Equal(1, Respawns);
         Near(new Vector3(0, 2, 0), P.position);
     }
@@ -81,12 +75,12 @@ public class WorldTests
     {
         Game.Load("Level_Town");
         Game.Do("hold Vertical", "wait 2.5", "release Vertical");
-        Put(-10, 0, 10, "wait 0.5");
+        Game.Put(-10, 0, 10, "wait 0.5");
         Near(new Vector3(0, 2, 8.5f), P.position);
         Game.Get<Transform>("Respawn").position = new Vector3(0, 2, 30);
-        Put(0, 2, 5, "hold Vertical");
+        Game.Put(0, 2, 5, "hold Vertical");
         Game.Do("wait 1", "release Vertical");
-        Put(-10, 0, 10, "wait 0.5");
+        Game.Put(-10, 0, 10, "wait 0.5");
         Near(new Vector3(0, 2, 30), P.position);
     }
 
@@ -96,7 +90,7 @@ public class WorldTests
     {
         Game.Load("Level_Town");
         Assert.NotNull(GameObject.Find("Collectable"));
-        Put(0, 2, 37, "hold Vertical");
+        Game.Put(0, 2, 37, "hold Vertical");
         Game.Do("wait 1");
         Assert.Null(GameObject.Find("Collectable"));
     }
@@ -107,11 +101,11 @@ public class WorldTests
     {
         Game.Load("Level_Town");
         var dust = Game.Get<ParticleSystem>("DustParticles");
-        Put(0, 2, 41, "hold Vertical");
+        Game.Put(0, 2, 41, "hold Vertical");
         Game.Do("wait 1");
         Assert.True(dust.isPlaying);
         Assert.Equal(1, Count("particles: FootParticles"));
-        Put(0, 2, 50, "wait 3");
+        Game.Put(0, 2, 50, "wait 3");
         Assert.False(dust.isPlaying);
         Assert.Equal(2, Count("sound: Step"));
         Assert.Equal(1, Count("particles: FootParticles"));
@@ -125,11 +119,11 @@ public class WorldTests
         Game.Do("wait 6.2");
         Assert.Equal("Move [MOUSE] to Look.\nPress [W,A,S,D] to Move.", Hint);
         Game.Do("hold Joystick X 0.01", "wait 0.1", "release Joystick X");
-        Put(0, 2, 5, "wait 0.4");
+        Game.Put(0, 2, 5, "wait 0.4");
         Assert.Equal("Tap [X] while moving to run.", Hint);
         Assert.False(Pc.climbEnabled || Pc.crouchJumpEnabled);
-        Put(0, 2, 23.5f);
-        Put(0, 2, 30.5f);
+        Game.Put(0, 2, 23.5f);
+        Game.Put(0, 2, 30.5f);
         Assert.True(Pc.climbEnabled && Pc.crouchJumpEnabled);
     }
 
@@ -145,9 +139,9 @@ public class WorldTests
             Game.Do("release Vertical", "wait 0.5");
             Assert.StartsWith(hint, Hint);
         }
-        Put(0, 2, 2);
+        Game.Put(0, 2, 2);
         WalkTo(5.5f, "Tap [LEFT SHIFT]");
-        Put(0, 2, 17);
+        Game.Put(0, 2, 17);
         WalkTo(20.5f, "Crouch [C]");
         WalkTo(23.5f, "Hold [LEFT CLICK]");
     }
@@ -159,8 +153,8 @@ public class WorldTests
         Game.Load("Level_Town");
         foreach (float z in new[] { 0.5f, 5, 10.5f, 17.5f, 20.5f, 23.5f, 30.5f })
         {
-            Put(0, 2, z);
-            Put(0, 2, -4, "wait 6.2");
+            Game.Put(0, 2, z);
+            Game.Put(0, 2, -4, "wait 6.2");
             Assert.Equal("", Hint);
         }
     }
@@ -172,9 +166,9 @@ public class WorldTests
         Game.Load("Level_Town");
         for (int i = 0; i < 2; i++)
         {
-            Put(0, 2, 5);
-            Put(0, 2, 7.5f);
-            Put(0, 2, -4);
+            Game.Put(0, 2, 5);
+            Game.Put(0, 2, 7.5f);
+            Game.Put(0, 2, -4);
         }
         Assert.Equal(1, Count("Sprint tutorial started."));
         Assert.Equal(1, Count("Sprint tutorial ended."));
@@ -188,11 +182,11 @@ public class WorldTests
         Game.Load("Level_Town");
         Game.Do("hold Vertical", "wait 0.3", "release Vertical");
         Assert.Contains("sound: TownSong", Out);
-        Put(0, 2, 37.5f, "wait 7");
+        Game.Put(0, 2, 37.5f, "wait 7");
         Assert.DoesNotContain("TownLoop", Out);
         Game.Do("wait 1.5");
         Assert.Equal(1, Count("sound: TownLoop (loop)"));
-        Put(0, 2, 58.5f, "wait 6.5");
+        Game.Put(0, 2, 58.5f, "wait 6.5");
         Assert.Equal(0, Game.Get<AudioSource>("MusicPlayer").volume);
     }
 
@@ -203,7 +197,7 @@ public class WorldTests
         Game.Load("Level_Town");
         Game.Do("hold Vertical", "wait 0.3", "release Vertical", "wait 10");
         Assert.DoesNotContain("TownLoop", Out);
-        Put(0, 2, 37.5f);
+        Game.Put(0, 2, 37.5f);
         Assert.Contains("sound: TownLoop (loop)", Out);
     }
 

@@ -433,13 +433,9 @@ namespace UnityEngine.Analytics
 {
     public static class Analytics
     {
-        public static readonly List<string> sent = new List<string>();
-
         public static void CustomEvent(string name, IDictionary<string, object> data)
         {
-            string line = "analytics: " + name + " " + string.Join(" ", data.Select(p => p.Key + "=" + p.Value));
-            sent.Add(line);
-            Console.WriteLine(line);
+            Console.WriteLine("analytics: " + name + " " + string.Join(" ", data.Select(p => p.Key + "=" + p.Value)));
         }
     }
 }
