@@ -355,6 +355,7 @@ public static class Scenes
         var look = cam.AddComponent<SimpleSmoothMouseLook>();
         look.characterBody = p;
         look.mouseControlled = true;
+        look.lockCursor = true;
         var ls = Fader(Ui("Canvas", null));
         ls.AddComponent<LevelEvents>();
         Zone("TestEndZone", 5, 95, ls, "GoToTestEnd");

@@ -150,6 +150,7 @@ public class NPCInteraction : MonoBehaviour
             AlertText.text = string.Empty;
             currentlyDisplayingText = 0;
             HasStartedTalking = false;
+            IsTalking = false;
         }
 
         // Begin Looking at target if talking

@@ -117,6 +117,7 @@ public class NPCInteractionOld : MonoBehaviour
             myText.text = string.Empty;
             currentlyDisplayingText = 0;
             HasStartedTalking = false;
+            IsTalking = false;
         }
 
         // Begin Looking at target if talking

@@ -82,6 +82,7 @@ public class PauseMenu : MonoBehaviour {
 		paused = false;
 		PauseMenuObject.SetActive (false);
 		ControlsMenuObject.SetActive (false);
+		showingControlsMenu = false;
 		Time.timeScale = 1;
 		Cursor.visible = false;
 		Cursor.lockState = CursorLockMode.Locked;

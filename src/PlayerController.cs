@@ -73,7 +73,8 @@ public class PlayerController : MonoBehaviour
     void JumpCheck()
     {
         //Gravity
-        if (comCharacterController.isGrounded)
+        // A jump not yet applied by a physics step is kept.
+        if (comCharacterController.isGrounded && VelY > 0)
             VelY = 0.1f;
         else if (!comCharacterController.isGrounded)
             VelY += Gravity * Time.deltaTime;
@@ -88,7 +89,7 @@ public class PlayerController : MonoBehaviour
                 Debug.Log("Jump!");
                 // Jump input is saved until the next JumpCheck. If the character is not grounded
                 // then, the press is thrown away.
-                VelY = -JumpPower * Time.deltaTime;
+                VelY = -JumpPower * Time.fixedDeltaTime;
             }
             Jump = false;
         }

@@ -48,8 +48,9 @@ public class SimpleSmoothMouseLook : MonoBehaviour
     void Update()
     {
 
-        // Set every frame so the cursor stays locked after focus changes.
-        Cursor.lockState = CursorLockMode.Locked;
+        // While lockCursor is set, set every frame so the cursor stays locked after focus changes.
+        if (lockCursor)
+            Cursor.lockState = CursorLockMode.Locked;
 
         // Allow the script to clamp based on a desired target value.
         var targetOrientation = Quaternion.Euler(targetDirection);

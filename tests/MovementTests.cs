@@ -212,10 +212,15 @@ public class MovementTests
         Assert.Equal(2, P.eulerAngles.y, 2);
         Game.Do("wait 0.017");
         Assert.Equal(16 / 3f, P.eulerAngles.y, 2);
-        Game.Do("release Mouse X", "wait 0.017", "press Jump", "wait 0.3");
-        Assert.True(P.position.y > 1.5f);
-        Game.Do("wait 2");
-        Assert.Equal(1, P.position.y, 2);
+        Game.Do("release Mouse X", "wait 0.017");
+        // issue 13: a jump pressed in any of the six frame phases against the physics steps leaves the floor
+        for (int i = 0; i < 6; i++)
+        {
+            Game.Do("press Jump", "wait 0.3");
+            Assert.True(P.position.y > 1.5f);
+            Game.Do("wait 1");
+            Assert.Equal(1, P.position.y, 2);
+        }
         Game.Do("hold Vertical", "wait 0.05");
         Assert.True(P.position.z > 0.3f);
     }

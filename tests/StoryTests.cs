@@ -258,7 +258,7 @@ public class StoryTests
         Assert.DoesNotContain("error", Game.Output.ToString());
     }
 
-    // Job 24, issue 4a
+    // Job 24, issues 4a and 13
     [Fact]
     public void OldCharacterWrapsLinesInItsTextMeshAndShowsTheLast()
     {
@@ -272,6 +272,12 @@ public class StoryTests
         Assert.Equal("Now it is all roofs.", old.myText.text);
         Press(1);
         Assert.Equal("", old.myText.text);
+        // issue 13: walking away while a line types stops the blips, and back in range the character stands idle
+        Game.Do("press Interact", "wait 0.2", "hold Vertical -1", "wait 1", "release Vertical");
+        Game.Output.GetStringBuilder().Clear();
+        At(0, 49);
+        Assert.DoesNotContain("sfxTalkBlip", Game.Output.ToString());
+        Assert.Equal("AniIdle", old.mySprite.GetComponent<MeshRenderer>().sharedMaterial.name);
     }
 
     // Job 33
