@@ -10,7 +10,7 @@ public class MovementTests
     static string Sheet => P.GetComponentInChildren<MeshRenderer>().sharedMaterial.name;
     static bool Heard(string s) => Game.Output.ToString().Contains("sound: " + s);
 
-    // Job 1: walk settles at the walk cap, sprint faster, strafe, friction stops, weak air control
+    // Walk settles at the walk cap, sprint faster, strafe, friction stops, weak air control
     [Fact]
     public void WalkStrafeSprintFrictionAndAirControl()
     {
@@ -27,7 +27,7 @@ public class MovementTests
         Assert.InRange(R.velocity.x, 0.5f, 1);
     }
 
-    // Job 2: jump height under the extra gravity, a second press in the cool-down is ignored, land, coyote time
+    // Jump height under the extra gravity, a second press in the cool-down is ignored, land, coyote time
     [Fact]
     public void JumpWithCoolDownLandingAndCoyoteTime()
     {
@@ -53,7 +53,7 @@ public class MovementTests
         Assert.Equal(7.07f, R.velocity.y, 2);
     }
 
-    // Job 3: crouch shrinks and lowers, slides, stays down under LowCeiling, stands after it, high crouch-jump once enabled
+    // Crouch shrinks and lowers, slides, stays down under LowCeiling, stands after it, high crouch-jump once enabled
     [Fact]
     public void CrouchSlideLowCeilingAndCrouchJump()
     {
@@ -85,7 +85,7 @@ public class MovementTests
         Assert.False(C.isCrouching);
     }
 
-    // Job 4 and rule: no grab in the open or with the ledge above reach; jump to hang (ledge dust in its zone), forward climbs on top
+    // Rule: no grab in the open or with the ledge above reach; jump to hang (ledge dust in its zone), forward climbs on top
     [Fact]
     public void LedgeGrabHangAndClimb()
     {
@@ -112,7 +112,7 @@ public class MovementTests
         Assert.True(P.position.z > 25);
     }
 
-    // Job 5, issue 4: Jump in the air beside JumpWall pushes away with the jump speed, once until landing
+    // Jump in the air beside JumpWall pushes away with the jump speed, once until landing
     [Fact]
     public void WallJumpOncePerLanding()
     {
@@ -129,7 +129,7 @@ public class MovementTests
         }
     }
 
-    // Job 6: mouse turns the body, the pause Controls slider sets the sensitivity, joystick turns too
+    // Mouse turns the body, the pause Controls slider sets the sensitivity, joystick turns too
     [Fact]
     public void LookWithMouseSliderSensitivityAndJoystick()
     {
@@ -156,7 +156,7 @@ public class MovementTests
         Assert.Equal(80, Cam.localEulerAngles.x, 1);
     }
 
-    // Job 7: idle, walk frames with alternating steps and camera bob, jump, fall, land, crouch sheets and sounds
+    // Idle, walk frames with alternating steps and camera bob, jump, fall, land, crouch sheets and sounds
     [Fact]
     public void SpriteSheetsStepsSoundsAndBob()
     {
@@ -189,7 +189,7 @@ public class MovementTests
         Assert.True(Heard("crouchSound"));
     }
 
-    // Job 25 rule, issue 9: the pitch is clamped before it is applied, so looking up stops straight up, never turned over
+    // Rule: the pitch is clamped before it is applied, so looking up stops straight up, never turned over
     [Fact]
     public void PrototypeLookStopsStraightUp()
     {
@@ -203,7 +203,7 @@ public class MovementTests
         Assert.Equal(270, Cam.eulerAngles.x, 1);
     }
 
-    // Job 25: prototype rig in scene "test": smoothed mouse look, jump and land, walk forward
+    // Prototype rig in scene "test": smoothed mouse look, jump and land, walk forward
     [Fact]
     public void PrototypeLookJumpAndWalk()
     {
@@ -213,7 +213,7 @@ public class MovementTests
         Game.Do("wait 0.017");
         Assert.Equal(16 / 3f, P.eulerAngles.y, 2);
         Game.Do("release Mouse X", "wait 0.017");
-        // issue 13: a jump pressed in any of the six frame phases against the physics steps leaves the floor
+        // A jump pressed in any of the six frame phases against the physics steps leaves the floor
         for (int i = 0; i < 6; i++)
         {
             Game.Do("press Jump", "wait 0.3");

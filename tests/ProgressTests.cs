@@ -3,7 +3,7 @@ using Xunit;
 
 public class ProgressTests
 {
-    // Job 37: progress saved by SaveAllData is read back on the next run and kept in memory across scene loads.
+    // Progress saved by SaveAllData is read back on the next run and kept in memory across scene loads.
     [Fact]
     public void SavedProgressIsReadBackAndSurvivesSceneLoads()
     {

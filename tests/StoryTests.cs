@@ -17,7 +17,6 @@ public class StoryTests
         for (int i = 0; i < times; i++) Game.Do("press Interact");
     }
 
-    // Job 16
     [Fact]
     public void TalkShowsPromptTypesWithBlipsTurnsCameraLocksMovementAndRestarts()
     {
@@ -43,7 +42,7 @@ public class StoryTests
         Assert.Equal(npc.goatText[0], Say);
     }
 
-    // Job 16 rule, issue 4a: 2nd Interact shows the whole line, 3rd advances; all four tutorial lines, then a restart
+    // Rule: the 2nd Interact shows the whole line, 3rd advances; all four tutorial lines, then a restart
     [Fact]
     public void TutorialCharacterShowsAllFourLinesThenRestarts()
     {
@@ -64,7 +63,6 @@ public class StoryTests
         Assert.Equal(lines[0], Say);
     }
 
-    // Job 17, issue 4b
     [Fact]
     public void FirstTalkCountsSavesAndAnimatesTheHudTally()
     {
@@ -85,7 +83,7 @@ public class StoryTests
         Assert.Equal(0, Alpha("HudSlot1") + Alpha("HudMarker"));
     }
 
-    // Job 17 rule: a character already found is not counted again after a reload
+    // Rule: a character already found is not counted again after a reload
     [Fact]
     public void FoundCharacterIsNotCountedAgainAfterReload()
     {
@@ -99,7 +97,6 @@ public class StoryTests
         Assert.Equal("", Game.Get<Text>("HudTally").text);
     }
 
-    // Job 18
     [Fact]
     public void TownCarUnlocksRoofsSavesFadesAndLoadsRoofs()
     {
@@ -114,7 +111,7 @@ public class StoryTests
         Assert.Equal("Level_Roofs", Game.Scene);
     }
 
-    // Job 19: characters route to ending 2, the true-end and the false-end cutscenes
+    // Characters route to ending 2, the true-end and the false-end cutscenes
     [Fact]
     public void EndOfGameAndEndCharactersRouteToEndingsAndCutscenes()
     {
@@ -140,7 +137,7 @@ public class StoryTests
         Assert.Equal("level_end1_1", Game.Scene);
     }
 
-    // Job 19: zones switch the end skybox, go to the true end and the title; the test zone ends the test
+    // Zones switch the end skybox, go to the true end and the title; the test zone ends the test
     [Fact]
     public void ZonesSwitchSkyboxAndRouteToTrueEndTitleAndTestEnd()
     {
@@ -167,7 +164,7 @@ public class StoryTests
         Assert.Equal("test_ending", Game.Scene);
     }
 
-    // Job 19 rule, issue 9: the true end through NPC_Rosey 1 is saved, so the next run's cover shows the second sprite
+    // Rule: the true end through NPC_Rosey 1 is saved, so the next run's cover shows the second sprite
     [Fact]
     public void TrueEndThroughRoseyIsRememberedByTheNextRun()
     {
@@ -180,7 +177,7 @@ public class StoryTests
         Assert.NotNull(GameObject.Find("FarerSprite2"));
     }
 
-    // Job 19 rule: the end of game picks ending 1 when any one of the six flags is missing
+    // Rule: the end of game picks ending 1 when any one of the six flags is missing
     [Fact]
     public void EndOfGamePicksEnding1WhenAnyFlagIsMissing()
     {
@@ -197,7 +194,6 @@ public class StoryTests
         }
     }
 
-    // Job 20
     [Fact]
     public void FinalCutsceneHidesPlayerDrivesNewCarFadesAndReturnsToCover()
     {
@@ -212,7 +208,6 @@ public class StoryTests
         Assert.Equal("cover", Game.Scene);
     }
 
-    // Job 21
     [Fact]
     public void PauseFreezesShowsFoundIconsControlsResumesAndLeaves()
     {
@@ -234,7 +229,7 @@ public class StoryTests
         Assert.Equal(1, Time.timeScale);
     }
 
-    // Job 21 rule: the pause icons follow the level's own three characters (Roofs 4-6), clear with dontShowBubbles
+    // Rule: the pause icons follow the level's own three characters (Roofs 4-6), clear with dontShowBubbles
     [Fact]
     public void PauseIconsFollowTheLevelsOwnCharacters()
     {
@@ -248,7 +243,7 @@ public class StoryTests
         Assert.Equal(0, Game.Get<Image>("Convo3Pause").color.a);
     }
 
-    // Job 21 rule, issue 9: Pause pressed on the controls panel resumes, and no label refresh is left running
+    // Rule: Pause pressed on the controls panel resumes, and no label refresh is left running
     [Fact]
     public void PauseOnTheControlsPanelResumesWithoutErrors()
     {
@@ -258,7 +253,6 @@ public class StoryTests
         Assert.DoesNotContain("error", Game.Output.ToString());
     }
 
-    // Job 24, issues 4a and 13
     [Fact]
     public void OldCharacterWrapsLinesInItsTextMeshAndShowsTheLast()
     {
@@ -272,7 +266,7 @@ public class StoryTests
         Assert.Equal("Now it is all roofs.", old.myText.text);
         Press(1);
         Assert.Equal("", old.myText.text);
-        // issue 13: walking away while a line types stops the blips, and back in range the character stands idle
+        // Walking away while a line types stops the blips, and back in range the character stands idle
         Game.Do("press Interact", "wait 0.2", "hold Vertical -1", "wait 1", "release Vertical");
         Game.Output.GetStringBuilder().Clear();
         At(0, 49);
@@ -280,7 +274,6 @@ public class StoryTests
         Assert.Equal("AniIdle", old.mySprite.GetComponent<MeshRenderer>().sharedMaterial.name);
     }
 
-    // Job 33
     [Fact]
     public void SplashLoadsTheCover()
     {
@@ -288,7 +281,6 @@ public class StoryTests
         Assert.Equal("cover", Game.Scene);
     }
 
-    // Job 34
     [Fact]
     public void TitleShowsLockedEntriesFoundCharactersSpriteAndController()
     {
@@ -309,7 +301,7 @@ public class StoryTests
         Assert.NotNull(GameObject.Find("FarerSprite2"));
     }
 
-    // Job 34 rule: a locked title entry cannot be clicked
+    // Rule: a locked title entry cannot be clicked
     [Fact]
     public void LockedTitleEntryCannotBeChosen()
     {
@@ -318,7 +310,6 @@ public class StoryTests
         Assert.Equal("Level_Town", Game.Scene);
     }
 
-    // Job 35
     [Fact]
     public void ChosenLevelStartsAfterTheFadeAndExitQuits()
     {
@@ -332,7 +323,6 @@ public class StoryTests
         Assert.True(Engine.QuitRequested);
     }
 
-    // Job 36
     [Fact]
     public void UUnlocksEverythingAndRResetsAllProgress()
     {
@@ -348,7 +338,7 @@ public class StoryTests
         Assert.NotNull(GameObject.Find("FarerSprite1"));
     }
 
-    // Job 36 rule: progress reset by R is read back as reset
+    // Rule: progress reset by R is read back as reset
     [Fact]
     public void ProgressResetByRIsReadBackAsReset()
     {
@@ -363,7 +353,7 @@ public class StoryTests
         Assert.Equal("", Label("Button Roofs"));
     }
 
-    // Job 36 rule, issue 9: after R the first character found counts 1/6, also in the next run
+    // Rule: after R the first character found counts 1/6, also in the next run
     [Fact]
     public void FirstFindAfterRCountsOne()
     {
@@ -376,7 +366,6 @@ public class StoryTests
         Assert.Equal(1, Game.Save.ConversationsHad);
     }
 
-    // Job 38
     [Fact]
     public void SceneFadesInOnStartAndOutBeforeLeaving()
     {
@@ -392,7 +381,7 @@ public class StoryTests
         Assert.True(Alpha("FadeBlack") > 0.85f);
     }
 
-    // Job 38 rule, issue 8: leaving a level right after a first talk, the next level still fades in
+    // Rule: leaving a level right after a first talk, the next level still fades in
     [Fact]
     public void NextLevelFadesInAfterLeavingRightAfterAFirstTalk()
     {

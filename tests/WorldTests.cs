@@ -15,7 +15,6 @@ public class WorldTests
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.1f, actual.ToString());
 
-    // Job 8
     [Fact]
     public void WalkingOffIntoTheDropRespawnsBehindAWhiteFade()
     {
@@ -41,7 +40,7 @@ public class WorldTests
         Assert.Equal(1, Respawns);
     }
 
-    // Job 9; rule: a kill floor destroys other physics objects
+    // Rule: a kill floor also destroys other physics objects
     [Fact]
     public void KillFloorRespawnsThePlayerAndDestroysTheLooseBox()
     {
@@ -54,7 +53,7 @@ public class WorldTests
         Near(new Vector3(0, 2, 0), P.position);
     }
 
-    // Issue 4, Job 9: KillWhenLand respawns once on landing, not while airborne in the volume
+    // KillWhenLand respawns once on landing, not while airborne in the volume
     [Fact]
     public void KillWhenLandRespawnsOnLandingButNotInTheAir()
     {
@@ -69,7 +68,6 @@ public class WorldTests
         Near(new Vector3(0, 2, 0), P.position);
     }
 
-    // Job 10
     [Fact]
     public void CheckpointMovesTheRespawnPointOnlyOnFirstTouch()
     {
@@ -84,7 +82,6 @@ public class WorldTests
         Near(new Vector3(0, 2, 30), P.position);
     }
 
-    // Job 11
     [Fact]
     public void CollectableVanishesOnTouch()
     {
@@ -95,7 +92,6 @@ public class WorldTests
         Assert.Null(GameObject.Find("Collectable"));
     }
 
-    // Job 12
     [Fact]
     public void DustZoneStartsHeadDustAndLetsFootDustPlay()
     {
@@ -111,7 +107,6 @@ public class WorldTests
         Assert.Equal(1, Count("particles: FootParticles"));
     }
 
-    // Job 13
     [Fact]
     public void TutorialZonesShowHintsInTheDevicesWordingAndSwitchOnAbilities()
     {
@@ -127,7 +122,7 @@ public class WorldTests
         Assert.True(Pc.climbEnabled && Pc.crouchJumpEnabled);
     }
 
-    // Job 13 rule, issue 8: walking on from one tutorial zone into the next, the next zone's hint stays
+    // Rule: walking on from one tutorial zone into the next, the next zone's hint stays
     [Fact]
     public void WalkingIntoTheNextTutorialZoneKeepsItsHint()
     {
@@ -175,7 +170,6 @@ public class WorldTests
         Assert.Equal(1, Count("analytics: progression"));
     }
 
-    // Job 14
     [Fact]
     public void MusicIntroStartsThenLoopsOnceTheIntroEndedThenFades()
     {
@@ -201,7 +195,6 @@ public class WorldTests
         Assert.Contains("sound: TownLoop (loop)", Out);
     }
 
-    // Job 15
     [Fact]
     public void EnteringTheStageZoneSendsAProgressionEvent()
     {
@@ -210,7 +203,6 @@ public class WorldTests
         Assert.Matches(@"analytics: progression stage=Stage Town time=\d", Out);
     }
 
-    // Job 22
     [Fact]
     public void DebugKeysLoadTownRoofsAndTest()
     {
@@ -223,7 +215,6 @@ public class WorldTests
         Assert.Equal("test", Game.Scene);
     }
 
-    // Job 23
     [Fact]
     public void FpsReadoutShowsFrameTimeAndRate()
     {
@@ -232,7 +223,7 @@ public class WorldTests
         Assert.Contains("16.7 ms (60 fps)", GUI.labels);
     }
 
-    // Job 26: the full billboard faces the turned camera, the upright one stays upright facing it
+    // The full billboard faces the turned camera, the upright one stays upright facing it
     [Fact]
     public void BillboardFacesTheTurnedCamera()
     {
@@ -251,7 +242,6 @@ public class WorldTests
         Assert.True(Vector3.Dot(u.forward, to.normalized) > 0.99f);
     }
 
-    // Jobs 27-31
     [Fact]
     public void PropsAreMirroredHiddenSolidTintedTiledAndGrounded()
     {
@@ -265,7 +255,6 @@ public class WorldTests
         Assert.Equal(0.02f, Game.Get<Transform>("GroundMarker").position.y, 3);
     }
 
-    // Job 32
     [Fact]
     public void TalkingCharacterSpriteLoopsAndAnimateSingleRunsOneCycle()
     {
