@@ -67,7 +67,7 @@ class AnimateTiledTexture : MonoBehaviour {
         if (index >= frameCount) index = 0;
 
         //convert the 1D index into a 2d index.
-        Vector2 offset = new Vector2((float)index / frameCount - index / frameCount, (float)(index / frameCount));
+        Vector2 offset = new Vector2((float)index / frameCount - index / frameCount, index / frameCount);
         //set the tiling offset in code.
         GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", offset);
     }

@@ -141,7 +141,7 @@ public class PlayerAnimator : MonoBehaviour {
                 Ani.framesPerSecond = 0;
             }           
             //else if falling
-            else if (rb.velocity.y < -0) {
+            else if (rb.velocity.y < 0) {
                 // While jumpGraceRemaining is above zero, the material from the previous state
                 // stays in place. A vertical velocity of exactly zero also leaves it unchanged.
                 if (pc.jumpGraceRemaining <= 0) {
